@@ -1,0 +1,12 @@
+namespace Parser.Util
+{
+	/// <summary>
+	/// Summary description for Iterator.
+	/// </summary>
+	interface Iterator
+	{
+	  bool hasNext();
+	  object next();
+	  void remove();
+	}
+}
