@@ -37,8 +37,7 @@ namespace Source.Util
 
 		private GlobalSetting()
 		{
-			path = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-			path = path.Substring(6);
+			path = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 			System.IO.Directory.SetCurrentDirectory(path);
 			config = GetConfigInfo();
 		}
@@ -52,7 +51,7 @@ namespace Source.Util
 
 		public string GetFullPath(string name)
 		{
-		    return path + @"\" + name;
+		    return System.IO.Path.Combine(path, name);
 		}
 
 		public string GetVendor()
