@@ -40,10 +40,10 @@ namespace Parser
 			return true;
 		}
 
-		private static AST binary(AST op, AST left, AST right)
+		private static AST tree(AST op, params AST[] children)
 		{
-			op.addChild(left);
-			op.addChild(right);
+			foreach (AST child in children)
+				op.addChild(child);
 			return op;
 		}
 
@@ -82,7 +82,7 @@ namespace Parser
 				from.addChild(new CommonAST(SqlLexer.TABLE, name()));
 			while (skip(SqlLexer.COMMA));
 			if (token.Type == SqlLexer.WHERE)
-				root.addChild(binary(match(SqlLexer.WHERE), condition(), null));
+				root.addChild(tree(match(SqlLexer.WHERE), condition()));
 			if (token.Type == SqlLexer.GROUP)
 			{
 				AST group = match(SqlLexer.GROUP);
@@ -91,7 +91,7 @@ namespace Parser
 				root.addChild(group);
 			}
 			if (token.Type == SqlLexer.HAVING)
-				root.addChild(binary(match(SqlLexer.HAVING), condition(), null));
+				root.addChild(tree(match(SqlLexer.HAVING), condition()));
 			if (token.Type == SqlLexer.ORDER)
 			{
 				AST order = match(SqlLexer.ORDER);
@@ -114,7 +114,7 @@ namespace Parser
 		{
 			AST left = andCondition();
 			while (token.Type == SqlLexer.OR)
-				left = binary(match(SqlLexer.OR), left, andCondition());
+				left = tree(match(SqlLexer.OR), left, andCondition());
 			return left;
 		}
 
@@ -122,7 +122,7 @@ namespace Parser
 		{
 			AST left = notCondition();
 			while (token.Type == SqlLexer.AND)
-				left = binary(match(SqlLexer.AND), left, notCondition());
+				left = tree(match(SqlLexer.AND), left, notCondition());
 			return left;
 		}
 
@@ -130,9 +130,7 @@ namespace Parser
 		{
 			if (token.Type != SqlLexer.NOT)
 				return predicate();
-			AST not = match(SqlLexer.NOT);
-			not.addChild(notCondition());
-			return not;
+			return tree(match(SqlLexer.NOT), notCondition());
 		}
 
 		private AST predicate()
@@ -146,12 +144,12 @@ namespace Parser
 				case SqlLexer.LE:
 				case SqlLexer.GT:
 				case SqlLexer.GE:
-					return binary(match(token.Type), left, additive());
+					return tree(match(token.Type), left, additive());
 				case SqlLexer.NOT:
 				case SqlLexer.LIKE:
 					AST like = skip(SqlLexer.NOT) ? new CommonAST(SqlLexer.NOT_LIKE, "NOT LIKE") : token;
 					match(SqlLexer.LIKE);
-					binary(like, left, additive());
+					tree(like, left, additive());
 					if (skip(SqlLexer.ESCAPE))
 						like.addChild(additive());
 					return like;
@@ -164,7 +162,7 @@ namespace Parser
 		{
 			AST left = term();
 			while (token.Type == SqlLexer.PLUS || token.Type == SqlLexer.MINUS)
-				left = binary(match(token.Type), left, term());
+				left = tree(match(token.Type), left, term());
 			return left;
 		}
 
@@ -172,7 +170,7 @@ namespace Parser
 		{
 			AST left = unary();
 			while (token.Type == SqlLexer.STAR || token.Type == SqlLexer.DIV)
-				left = binary(match(token.Type), left, unary());
+				left = tree(match(token.Type), left, unary());
 			return left;
 		}
 
@@ -180,7 +178,7 @@ namespace Parser
 		{
 			if (!skip(SqlLexer.MINUS))
 				return primary();
-			return binary(new CommonAST(SqlLexer.UNARY_MINUS, "-"), unary(), null);
+			return tree(new CommonAST(SqlLexer.UNARY_MINUS, "-"), unary());
 		}
 
 		private AST primary()
