@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using Parser;
 using Parser.Relative;
+using Source.Provider;
+using Parser.Walker;
+using antlr;
+using antlr.collections;
 using Xunit;
 
 public class EngineTests
@@ -102,5 +106,13 @@ public class EngineTests
 		Assert.Equal(10, Rows("SELECT * FROM Hardware.Disk, Hardware.Cpu").Count);
 		Assert.Equal(new[] { "Barracuda|Ryzen 7|AMD", "WD Black|Ryzen 7|AMD" },
 			Rows("SELECT Model, Name, Hardware.Cpu.Vendor FROM Hardware.Disk, Hardware.Cpu WHERE Cores = 8 AND Size__GB_ > 600"));
+		AST from = new CommonAST(SqlLexer.FROM, "FROM");
+		from.addChild(new CommonAST(SqlLexer.TABLE, "Hardware.Disk"));
+		from.addChild(new CommonAST(SqlLexer.TABLE, "Hardware.Cpu"));
+		IResultSet product = new FromWalker(new FileSource(Sample)).from(from).getResultSet();
+		int count = 0;
+		while (product.Next())
+			count++;
+		Assert.Equal(10, count);
 	}
 }

@@ -10,6 +10,8 @@ public class GroupTests
 		Assert.Equal(new[] { "WD|2|1500|750|0.25|1000", "Seagate|2|2000|2000|0.75|2000" },
 			Rows("SELECT Vendor, COUNT(*), SUM(Size__GB_), AVG(Size__GB_), MIN(Load), MAX(Size__GB_) "
 				+ "FROM Hardware.Disk GROUP BY Vendor HAVING COUNT(*) > 1"));
+		Assert.Equal(new[] { "WD|2", "Seagate|2" },
+			Rows("SELECT Vendor, COUNT(Vendor) FROM Hardware.Disk GROUP BY Vendor HAVING COUNT(Vendor) > 1"));
 	}
 
 	[Fact]

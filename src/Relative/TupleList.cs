@@ -31,6 +31,7 @@ namespace Parser.Relative
 		{
 			this.meta = meta;
 			this.factors = factors;
+			this.cursor = this.values();
 		}
 		
 		

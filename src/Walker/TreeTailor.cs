@@ -55,10 +55,13 @@ namespace Parser.Walker
 
 		/// <summary>
 		/// Copies a tree, putting a GROUPID node named after the head in place of
-		/// each subtree equal to a group by expression.
+		/// each subtree equal to a group by expression outside a group function,
+		/// whose argument runs over the rows of the group.
 		/// </summary>
 		public static AST replace(AST tree, GroupList groups)
 		{
+			if (tree.Type >= SqlLexer.COUNT && tree.Type <= SqlLexer.MAX)
+				groups = new GroupList();
 			Iterator it = groups.heads();
 			while (it.hasNext())
 			{
