@@ -9,7 +9,6 @@ using Parser.Util;
 
 using Tree = antlr.collections.AST;
 using Parser.Walker;
-using Parser;
 
 namespace Parser
 {
@@ -34,13 +33,13 @@ namespace Parser
 
         private static Relation selectWalker(Relation r, Tree root)
         {
-            Tree select= TreeTailor.getSubTree(root, 7);
+            Tree select= TreeTailor.getSubTree(root, SqlLexer.SELECT);
             return r.select(select);
         }
 
         private static Relation whereWalker(Relation r, Tree tree)
         {
-            Tree where = TreeTailor.getSubTree(tree, 10);
+            Tree where = TreeTailor.getSubTree(tree, SqlLexer.WHERE);
             if (where != null)
                 return r.where(where);
             else
@@ -49,7 +48,7 @@ namespace Parser
 
         private static Relation groupWalker(Relation r, Tree tree)
         {
-            Tree group = TreeTailor.getSubTree(tree, 14);
+            Tree group = TreeTailor.getSubTree(tree, SqlLexer.GROUP);
 
             if (group != null)
                 return r.groupby(group);
@@ -59,7 +58,7 @@ namespace Parser
 
         private static Relation havingWalker(Relation r, Tree tree)
         {
-            Tree having = TreeTailor.getSubTree(tree, 17);
+            Tree having = TreeTailor.getSubTree(tree, SqlLexer.HAVING);
             if (having != null)
                 return r.having(having);
             else
@@ -68,31 +67,31 @@ namespace Parser
 
         private static Relation fromWalker(DataSource source, Tree tree)
         {
-            Tree from = TreeTailor.getSubTree(tree, 9);
+            Tree from = TreeTailor.getSubTree(tree, SqlLexer.FROM);
             return Relation.from(source, from);
         }
 
         //-1:unknown, 0:priority to right, 1:prority to left
         private static int getOrderType(Tree tree)
         {
-            Tree order = TreeTailor.getSubTree(tree, 16);
+            Tree order = TreeTailor.getSubTree(tree, SqlLexer.ORDER);
             Tree tn;
             try
             {
                 tn = order.getFirstChild();
-                if (tn.Type == 32)
+                if (tn.Type == SqlLexer.INT)
                     return 0;
             }catch(Exception)
             {
                 return -1;
             }
-            Tree selectNode = TreeTailor.getSubTree(tree, 7);
+            Tree selectNode = TreeTailor.getSubTree(tree, SqlLexer.SELECT);
             Tree colNode;
             try
             {
                 colNode = selectNode.getFirstChild();
                 int type = colNode.Type;
-                if (type == 26)
+                if (type == SqlLexer.DISTINCT)
                     return 0;
                 else
                     return 1;
@@ -105,7 +104,7 @@ namespace Parser
 
         private static Relation orderWalker(Relation ro,Relation rs, Tree tree)
         {
-            Tree order = TreeTailor.getSubTree(tree, 16);
+            Tree order = TreeTailor.getSubTree(tree, SqlLexer.ORDER);
             if (order != null)
             {
                 int type = getOrderType(tree);

@@ -4,7 +4,6 @@ using Parser.Relative;
 using Parser.Item;
 using Parser.Walker;
 using Parser.Source;
-using Parser.Walker;
 
 namespace Parser.Relative
 {
