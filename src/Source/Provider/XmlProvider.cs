@@ -59,7 +59,7 @@ namespace Source.Provider
 			}
 			catch (Exception)
 			{
-				throw new SQLException(ErrorMap.SQL_001.getMessage(), ErrorMap.SQL_001.getError());
+				throw new SQLException(ErrorMap.SQL_009.getMessage(), ErrorMap.SQL_009.getError());
 			}
 			string[] names = table.Split('.');
 			XmlElement section = child(doc.DocumentElement, "Section", names[0]);
