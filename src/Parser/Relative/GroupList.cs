@@ -32,9 +32,7 @@ namespace Parser.Relative
 		}
 
 		public void addAST(antlr.collections.AST head, int type){
-			GroupHead tmp ;
-			tmp = new GroupHead( head, "GS" + headIndex + ".GT" + headIndex + ".GI" + headIndex, type);
-			headList.add( tmp );
+			headList.add( new GroupHead( head, "GS" + headIndex + ".GT" + headIndex + ".GI" + headIndex, type) );
 			headIndex++;
 		}
       

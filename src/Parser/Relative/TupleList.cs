@@ -115,7 +115,7 @@ namespace Parser.Relative
 		{
 			try
 			{
-				this.lastItem = (DataItem) current.getValue(columnIndex);
+				this.lastItem = current.getValue(columnIndex);
 			}
 			catch (NullReferenceException)
 			{
@@ -249,7 +249,7 @@ namespace Parser.Relative
 				{
 					TupleList tlst = (TupleList) parent.factors.get(i);
 					
-					Tuple tup = (Tuple) current[i];
+					Tuple tup = current[i];
 					int size = tlst.GetMetaData().GetColumnCount();
 					for (int j = 0; j < size; j++)
 					{

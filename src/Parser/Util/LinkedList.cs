@@ -15,7 +15,7 @@ namespace Parser.Util
 
 		public int size()
 		{
-			return (int)list.Count;
+			return list.Count;
 		}
 
 		public bool contains(object o)
